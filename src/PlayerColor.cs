@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class PlayerColor : NetworkBehaviour
+{
+    private GameObject Controller;
+    [SerializeField] int color;
+    [SyncVar] public int mycolor;
+    void Update()
+    {
+        var GC = Controller.GetComponent<GameController>();
+        GC.Color = mycolor;
+    }
+    public void Start(){
+        Controller = GameObject.Find("Controller");
+        // The int overload of Random.Range excludes the upper bound, so the side is 1 or 2.
+        mycolor = Random.Range(1,3);
+    }
+}
