@@ -1,5 +1,4 @@
-// The start: it does the host engine's part. It builds the scene in code and runs frames on the lines
-// typed on standard input, printing after each line what a player would see.
+// The start: it does the engine's part, building the scene in code and running frames on typed lines.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,9 +45,9 @@ public static class Program
         Controller = controller.AddComponent<GameController>();
         Controller.SndWin = new AudioClip { name = "SndWin" };
         Controller.SndLose = new AudioClip { name = "SndLose" };
-        Controller.text1 = Hud("Zajmij platformy, wchodzac na nie");
-        Controller.text2 = Hud("Zajeta platforma co sekunde zabiera punkt drugiej stronie");
-        Controller.text3 = Hud("Strona bez punktow traci set");
+        Controller.text1 = Hud("Zajmij platformy");
+        Controller.text2 = Hud("Platforma zabiera punkty");
+        Controller.text3 = Hud("Zero punktow to przegrany set");
         Controller.Set1 = Hud(null);
         Controller.Set2 = Hud(null);
         Controller.Point1 = Hud(null);
@@ -110,7 +109,7 @@ public static class Program
         int frames;
         if (words.Length == 0 || !int.TryParse(words[0], out frames))
         {
-            Console.WriteLine("usage: N [Axis=value] [S|H|C|X] [join] [Button]... runs N frames, e.g. 60 Vertical=1 Jump");
+            Console.WriteLine("usage: N [Axis=value|S|H|C|X|join|Button]...");
             return;
         }
         Input.axes.Clear();

@@ -104,16 +104,14 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour
 {
-    public void StartCoroutine(IEnumerator routine) => Engine.Resume(new Engine.Routine { Owner = this, Body = routine });
+    public void StartCoroutine(IEnumerator routine) => Engine.Resume(new Engine.Routine(this, routine));
 }
 
 // The host's side of the stand-in: one call a frame, and a reset of all static state.
 public static class Engine
 {
-    internal class Routine
+    internal record Routine(Behaviour Owner, IEnumerator Body)
     {
-        public Behaviour Owner;
-        public IEnumerator Body;
         public float Due;
     }
 
