@@ -77,7 +77,7 @@ public class NetworkManager : MonoBehaviour
 
     void SetSceneActive(bool value)
     {
-        foreach (var obj in GameObject.All.ToArray())
+        foreach (var obj in GameObject.All)
             if (obj.GetComponent<NetworkBehaviour>() != null)
                 obj.SetActive(value);
     }

@@ -307,7 +307,7 @@ public class CharacterController : Collider
             else if (!inside.Contains(box))
             {
                 inside.Add(box);
-                foreach (var component in box.gameObject.Components.ToArray())
+                foreach (var component in box.gameObject.Components)
                     if (component is Behaviour script && script.enabled)
                         Engine.Call(script, "OnTriggerEnter", this);
             }
