@@ -55,6 +55,10 @@ public static class Program
         Controller.MyColor = Hud(null);
 
         var grey = new Material { name = "Mat0" };
+        var orange = new Material { name = "Mat1" };
+        var turquoise = new Material { name = "Mat2" };
+        var orangeClip = new AudioClip { name = "Clip1" };
+        var turquoiseClip = new AudioClip { name = "Clip2" };
         Platforms.Clear();
         for (int i = 1; i <= 3; i++)
         {
@@ -64,10 +68,10 @@ public static class Program
             platform.AddComponent<Renderer>().material = grey;
             var changer = platform.AddComponent<PlatformChanger>();
             changer.Mat0 = grey;
-            changer.Mat1 = new Material { name = "Mat1" };
-            changer.Mat2 = new Material { name = "Mat2" };
-            changer.Clip1 = new AudioClip { name = "Clip1" };
-            changer.Clip2 = new AudioClip { name = "Clip2" };
+            changer.Mat1 = orange;
+            changer.Mat2 = turquoise;
+            changer.Clip1 = orangeClip;
+            changer.Clip2 = turquoiseClip;
             Platforms.Add(platform.AddComponent<PlatformController>());
             var trigger = platform.AddComponent<Collider>();
             trigger.size = new Vector3(2, 2, 2);
