@@ -13,7 +13,9 @@ public class PlayerColor : NetworkBehaviour
     }
     public void Start(){
         Controller = GameObject.Find("Controller");
-        // The int overload of Random.Range excludes the upper bound, so the side is 1 or 2.
-        mycolor = Random.Range(1,3);
+        // The server rolls the side, 1 or 2 (the int overload of Random.Range excludes the upper
+        // bound); clients get it through the SyncVar.
+        if (isServer)
+            mycolor = Random.Range(1,3);
     }
 }

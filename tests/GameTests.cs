@@ -119,6 +119,9 @@ public class GameTests
         Run("1 S", "1");
         Assert.Equal(names[0], game.MyColor.text);
         Program.Build();
+        Run("1 C", "2");
+        Assert.Equal(names[0], game.MyColor.text);
+        Program.Build();
         Run("1 H", "2");
         var side = player.GetComponent<PlayerColor>().mycolor;
         Assert.InRange(side, 1, 2);
@@ -166,6 +169,11 @@ public class GameTests
     [Fact]
     public void SideAtZeroPointsGivesTheOtherASetAndBothStartAgain()
     {
+        Run("1 C");
+        game.SetsOrng = 3;
+        Run("1");
+        Assert.Equal("Sets: 3", game.Set1.text);
+        Program.Build();
         Run("1 H", "1");
         Assert.Equal("Points: 2000", game.Point1.text);
         game.PointsTurks = 0;

@@ -46,16 +46,15 @@ public class GameController : NetworkBehaviour
         // The intro texts are hidden ten seconds after start.
         StartCoroutine(HideTexts());
         AudSrc = this.gameObject.GetComponent<AudioSource>();
-        SetsTurks = 0;
-        SetsOrng = 0;
         Set1.text = "Sets: " + SetsOrng.ToString();
         Set2.text = "Sets: " + SetsTurks.ToString();
         Point1.text = "Points: " + PointsOrng.ToString();
         Point2.text = "Points: " + PointsTurks.ToString();
-        // Only the server resets points to the set score. Clients get the values through the
-        // SyncVars.
+        // Only the server resets sets and points. Clients get the values through the SyncVars.
         if (isServer || NetworkServer.active)
         {
+            SetsTurks = 0;
+            SetsOrng = 0;
             PointsOrng = ScoreOfSet;
             PointsTurks = ScoreOfSet;
         }
