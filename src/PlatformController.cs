@@ -12,7 +12,7 @@ public class PlatformController : NetworkBehaviour
     private GameObject Controller;
     [SyncVar]
     public int PlatformColor;
-    private PlatformChanger GPCH;
+    private PlatformChanger Changer;
     public int MyTime;
     private Transform PlayerTranform;
     public int LastColor;
@@ -20,7 +20,7 @@ public class PlatformController : NetworkBehaviour
 
     void Awake()
     {
-        GPCH = transform.GetComponent<PlatformChanger>();
+        Changer = transform.GetComponent<PlatformChanger>();
         Controller = GameObject.Find("Controller");
         RandomColor();
     }
@@ -39,11 +39,11 @@ public class PlatformController : NetworkBehaviour
     {
         if (isServer)
         {
-            LastColor = GPCH.MyPlatformColor;
-            MyTime = GPCH.MyTime;
+            LastColor = Changer.MyPlatformColor;
+            MyTime = Changer.MyTime;
             // While claim time remains, the platform keeps the last player's side. At zero it
             // returns to neutral 0.
-            if (GPCH.MyTime > 0)
+            if (Changer.MyTime > 0)
             {
                 if (PlatformColor != LastColor)
                 {
@@ -75,9 +75,9 @@ public class PlatformController : NetworkBehaviour
     IEnumerator OneSecound()
     {
         yield return new WaitForSeconds(1);
-        if (GPCH.MyTime > 0)
+        if (Changer.MyTime > 0)
         {
-            GPCH.MyTime--;
+            Changer.MyTime--;
         }
 
         if (PlatformColor == 1)
