@@ -22,7 +22,7 @@ public class PlatformController : NetworkBehaviour
     {
         Changer = transform.GetComponent<PlatformChanger>();
         Controller = GameObject.Find("Controller");
-        RandomColor();
+        ResetColor();
     }
 
     // Use this for initialization
@@ -63,7 +63,7 @@ public class PlatformController : NetworkBehaviour
         }
 
     }
-    public void RandomColor()
+    public void ResetColor()
     {
         PlatformColor = 0;
     }
